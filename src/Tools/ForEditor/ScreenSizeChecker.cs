@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Tools.ForEditor
+{
+    /// <summary>
+    /// Runs in edit mode as well.
+    /// </summary>
+    [ExecuteInEditMode]
+    public class ScreenSizeChecker : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,55 @@
+using CoreScripts.PlayerData;
+using UnityEngine.SceneManagement;
+using Dordevel;
+
+namespace Tools.ForEditor
+{
+    /// <summary>
+    /// Adds debug buttons that change the player's save data on a device.
+    /// </summary>
+    public class TestOnMobileController
+    {
+        public void GenerateTestButton()
+        {
+            Dordevel.DordevelTestSuite.Instance.ClearButtons();
+
+            DordevelTestSuite.Instance.AddButton("Add\nTavern place",
+                () => { CoreScripts.PlayerData.PlayerData.DataResources.AddNewTavernPlace(); });
+
+            DordevelTestSuite.Instance.AddButton("Add\nParty place",
+                () => { CoreScripts.PlayerData.PlayerData.DataBattle.AddPartyPlace(); });
+
+            // The level index starts at 0, so index 1 is shown as level 2.
+            DordevelTestSuite.Instance.AddButton("Add\nHero lvl 2",
+                () => { CoreScripts.PlayerData.PlayerData.DataResources.AddNewHeroToTavern(1, -1); });
+
+            DordevelTestSuite.Instance.AddButton("Add\nMerge",
+                () => { CoreScripts.PlayerData.PlayerData.DataResources.AddMerge(); });
+
+            DordevelTestSuite.Instance.AddButton("Add\n10Merge", () =>
+            {
+                for (int i = 0; i < 10; i++)
+                {
+                    CoreScripts.PlayerData.PlayerData.DataResources.AddMerge();
+                }
+            });
+
+            DordevelTestSuite.Instance.AddButton("Add\n100Merge", () =>
+            {
+                for (int i = 0; i < 100; i++)
+                {
+                    CoreScripts.PlayerData.PlayerData.DataResources.AddMerge();
+                }
+            });
+            
+            // Saves are wiped and PlayerData torn down before the Init scene loads and builds it
+            // again.
+            DordevelTestSuite.Instance.AddButton("CLEAR\nSAVES", () =>
+            {
+                PlayerData.ClearAllSaves();
+                PlayerData.Destroy();
+                SceneManager.LoadSceneAsync("Init");
+            });
+        }
+    }
+}
