@@ -28,10 +28,11 @@ namespace Game.Units
             skin.sprite = dataBaseOfUnits.GetUnit(heroData.GetLevel);
 
             // The level label is shown only when the level is past the end of the sprite list,
-            // where sprites repeat. It is hidden otherwise and not turned back on.
+            // where sprites repeat. It is hidden otherwise.
             if (dataBaseOfUnits.IsUnitExistInDataBase(heroData.GetLevel) == false)
             {
 	            level.text = $"{heroData.GetLevel + 1}";
+	            level.gameObject.SetActive(true);
             }
             else
             {
