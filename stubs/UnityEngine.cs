@@ -183,7 +183,7 @@ namespace UnityEngine
 
     /// <summary>
     /// An object of a scene: a transform, components and an active flag. Components wake when the
-    /// object first goes live.
+    /// object first goes live; GetComponentInChildren looks at inactive children too.
     /// </summary>
     public class GameObject : Object
     {
