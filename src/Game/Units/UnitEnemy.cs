@@ -1,3 +1,4 @@
+using CoreScripts.BaseScripts;
 using DG.Tweening;
 using Game.Enums;
 using CoreScripts.PlayerData.SaveModels.GameItems;
@@ -41,7 +42,7 @@ namespace Game.Units
         public void Bit()
         {
             // The hit flash fades to dark red and back to white in 0.3 s in total.
-            skin.DOColor(Color.red / 2, .15f).OnComplete(() => { skin.DOColor(Color.white, .15f); });
+            skin.DOColor((Color.red / 2).SetAlpha(1f), .15f).OnComplete(() => { skin.DOColor(Color.white, .15f); });
         }
 
         public void StartDieProcess()
