@@ -1,5 +1,6 @@
 using System;
 using CoreScripts.BaseScripts;
+using CoreScripts.PlayerData.SaveModels.GameItems;
 using Game.Enums;
 using Game.Tavern.InteractiveLogics;
 using Game.Units;
@@ -52,7 +53,7 @@ namespace Game.Tavern
         /// </summary>
         public Unit GetActualUnit => IsEmpty ? null : actualUnit;
 
-        public void FillCell(Func<TypeGameUnit, Transform, Unit> getUnitFromPool, CoreScripts.PlayerData.SaveModels.GameItems.GameUnitData data)
+        public void FillCell(Func<TypeGameUnit, Transform, Unit> getUnitFromPool, GameUnitData data)
         {
             actualUnit = getUnitFromPool.Invoke(data.GetTypeGameUnit, placeForItem);
             actualUnit.Init(data);

@@ -6,6 +6,7 @@ using Game.Tavern.InteractiveLogics;
 using Game.Units;
 using JetBrains.Annotations;
 using CoreScripts.PlayerData;
+using CoreScripts.PlayerData.SaveModels.GameItems;
 using CoreScripts.PlayerData.SaveModels.PlayerDatas.Other;
 using Tutorial;
 using Tutorial.Enums;
@@ -104,7 +105,7 @@ namespace Game.Tavern
 					
 				case TypeGameUnit.Hero:
 					UnitHero hero = sourceCell.GetActualUnit as UnitHero;
-					CoreScripts.PlayerData.SaveModels.GameItems.HeroGameUnitData data = sourceCell.GetActualUnit.GetGameUnitData as CoreScripts.PlayerData.SaveModels.GameItems.HeroGameUnitData;
+					HeroGameUnitData data = sourceCell.GetActualUnit.GetGameUnitData as HeroGameUnitData;
 					if (hero.IsBusy)
 					{
 						partyController.RemoveHeroFromParty(data);
@@ -123,7 +124,7 @@ namespace Game.Tavern
 					
 				case TypeGameUnit.Hero:
 					UnitHero hero = sourceCell.GetActualUnit as UnitHero;
-					CoreScripts.PlayerData.SaveModels.GameItems.HeroGameUnitData data = sourceCell.GetActualUnit.GetGameUnitData as CoreScripts.PlayerData.SaveModels.GameItems.HeroGameUnitData;
+					HeroGameUnitData data = sourceCell.GetActualUnit.GetGameUnitData as HeroGameUnitData;
 					
 					// Dropping on any cell, including the source cell, counts as a merge attempt
 					// and skips joining the party.

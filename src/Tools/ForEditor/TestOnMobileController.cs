@@ -11,26 +11,26 @@ namespace Tools.ForEditor
     {
         public void GenerateTestButton()
         {
-            Dordevel.DordevelTestSuite.Instance.ClearButtons();
+            DordevelTestSuite.Instance.ClearButtons();
 
             DordevelTestSuite.Instance.AddButton("Add\nTavern place",
-                () => { CoreScripts.PlayerData.PlayerData.DataResources.AddNewTavernPlace(); });
+                () => { PlayerData.DataResources.AddNewTavernPlace(); });
 
             DordevelTestSuite.Instance.AddButton("Add\nParty place",
-                () => { CoreScripts.PlayerData.PlayerData.DataBattle.AddPartyPlace(); });
+                () => { PlayerData.DataBattle.AddPartyPlace(); });
 
             // The level index starts at 0, so index 1 is shown as level 2.
             DordevelTestSuite.Instance.AddButton("Add\nHero lvl 2",
-                () => { CoreScripts.PlayerData.PlayerData.DataResources.AddNewHeroToTavern(1, -1); });
+                () => { PlayerData.DataResources.AddNewHeroToTavern(1, -1); });
 
             DordevelTestSuite.Instance.AddButton("Add\nMerge",
-                () => { CoreScripts.PlayerData.PlayerData.DataResources.AddMerge(); });
+                () => { PlayerData.DataResources.AddMerge(); });
 
             DordevelTestSuite.Instance.AddButton("Add\n10Merge", () =>
             {
                 for (int i = 0; i < 10; i++)
                 {
-                    CoreScripts.PlayerData.PlayerData.DataResources.AddMerge();
+                    PlayerData.DataResources.AddMerge();
                 }
             });
 
@@ -38,7 +38,7 @@ namespace Tools.ForEditor
             {
                 for (int i = 0; i < 100; i++)
                 {
-                    CoreScripts.PlayerData.PlayerData.DataResources.AddMerge();
+                    PlayerData.DataResources.AddMerge();
                 }
             });
             
