@@ -19,8 +19,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The rules of the saves and the party, then one test a job through the host's scenes and the
-    /// commands a user types, with the branches that the jobs rest on. Each test has its own saves.
+    /// The rules of the saves and the party, then what a player does, through the host's scenes and
+    /// the commands a user types, with the branches it rests on. Each test has its own saves.
     /// </summary>
     public class TavernTests
     {

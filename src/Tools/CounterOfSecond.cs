@@ -23,8 +23,7 @@ namespace Tools
         {
             while (true)
             {
-                var second = new WaitForSecondsRealtime(1f);
-                yield return second;
+                yield return new WaitForSecondsRealtime(1f);
 
                 seconds++;
                 SecondChangedEvent?.Invoke(seconds);
